@@ -743,6 +743,11 @@ namespace ReportCAD
                                         table.MergeCells(range);
                                         #endregion
                                         count++;
+                                        for (int i = 0; i < btype.Count; i++)
+                                        {
+                                            table.SetTextString(count, i, btype[i]);
+                                        }
+                                        count++;
                                         #region//列标签
                                         for (int i = 0; i < dt.Rows.Count; i++)
                                         {
@@ -888,11 +893,11 @@ namespace ReportCAD
         /// <returns></returns>
         public string GetPathNow()
         {
-            // This takes the directory of this assembly's first module, cut at the last backslash,
-            // so wjm.dat is looked up beside the add-in file.
+            // This takes the directory of this assembly's first module, cut at the last backslash
+            // or slash, so wjm.dat is looked up beside the add-in file on Windows and under Mono.
             System.Reflection.Module module1 = System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0];
             string pathName1 = module1.FullyQualifiedName.ToString();
-            pathName1 = pathName1.Substring(0, pathName1.LastIndexOf(@"\"));
+            pathName1 = pathName1.Substring(0, pathName1.LastIndexOfAny(new char[] { '\\', '/' }));
             return pathName1;
         }
 
