@@ -131,6 +131,7 @@ namespace ReportCAD
                     // lines throws here.
                     filePath = file2.ReadLine().Trim();//CAD
                     filePath2 = file2.ReadLine().Trim();//WORD
+                    file2.Close();
                     if (!string.IsNullOrEmpty(filePath2))
                     {
                         // The last three characters are replaced, e.g. "out.txt" becomes
@@ -189,7 +190,8 @@ namespace ReportCAD
                 Point3d p = new Point3d();
                 Point3d p1 = new Point3d();
                 // Writing to the drawing from a form, outside a command, needs the document
-                // locked. The finally releases the lock even when drawing fails.
+                // locked. The finally releases the lock and closes the results file even when
+                // drawing fails.
                 Autodesk.AutoCAD.ApplicationServices.DocumentLock docLock = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.LockDocument();
                 try
                 {
@@ -475,7 +477,7 @@ namespace ReportCAD
                                             int columIndex = 0;
                                             for (int i = 0; i < btype.Count; i++)
                                             {
-                                                if (!btype[i].Equals(this.GetIsYw(this.isYW, "管材")))
+                                                if (!btype[i].Trim().Equals(this.GetIsYw(this.isYW, "管材")))
                                                 {
                                                     table.SetTextString(count, columIndex, btype[i]);
                                                     columIndex++;
@@ -660,7 +662,7 @@ namespace ReportCAD
                                                 string str = btype[i];
                                                 // The material header is relabelled as the code
                                                 // header, because this column now shows letters.
-                                                if (btype[i].Equals(this.GetIsYw(this.isYW, "管材")))
+                                                if (btype[i].Trim().Equals(this.GetIsYw(this.isYW, "管材")))
                                                 {
                                                     str = this.GetIsYw(this.isYW, "管材代码");
                                                 }
@@ -671,7 +673,7 @@ namespace ReportCAD
                                             #region//写入数据
                                             for (int i = 0; i < dt.Rows.Count; i++)
                                             {
-                                                table.SetTextHeight(i + 1, 13);
+                                                table.SetTextHeight(300, 13);
                                                 for (int j = 0; j < dt.Columns.Count; j++)
                                                 {
                                                     string text = dt.Rows[i][j] == null ? "" : dt.Rows[i][j].ToString();
@@ -876,15 +878,19 @@ namespace ReportCAD
                 finally
                 {
                     docLock.Dispose();
+                    readFile.Close();
                 }
 
-                readFile.Close();
                 // The command is queued and runs after this code returns. The trailing space acts
                 // as Enter, so zoom all brings every drawn table into view.
                 Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.SendStringToExecute(
 "zoom a ", true, false, false);//缩放到全图
             }
-            catch { }
+            catch (Exception e)
+            {
+                System.Windows.Forms.MessageBox.Show(e.Message);
+                throw;
+            }
             #endregion
         }
         /// <summary>

@@ -21,6 +21,7 @@ namespace ReportCAD.Tests
     {
         private string message;
         private string console;
+        private bool formOpen;
 
         private List<Table> Draw(string count, bool fireLayer, params string[] results)
         {
@@ -35,9 +36,6 @@ namespace ReportCAD.Tests
                 }
                 trans.Commit();
             }
-            // FrmRow leaves wjm.dat, and the results file when drawing fails, open until collected.
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             string dir = Path.GetDirectoryName(typeof(FrmRow).Assembly.Location);
             File.WriteAllLines(Path.Combine(dir, "results.txt"), results);
             File.WriteAllLines(Path.Combine(dir, "wjm.dat"), new[] { Path.Combine(dir, "results.txt"), "report.txt" });
@@ -59,7 +57,10 @@ namespace ReportCAD.Tests
             FrmRow form = Application.OpenForms.OfType<FrmRow>().Last();
             form.Controls["textBox1"].Text = count;
             ((Button)form.Controls["button1"]).PerformClick();
+            // This takes the quit that Application.Exit posts, so it cannot end the next message box.
+            Application.DoEvents();
             timer.Dispose();
+            this.formOpen = Application.OpenForms.Cast<Form>().Contains(form);
             form.Dispose();
             this.console = output.ToString();
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -123,6 +124,9 @@ namespace ReportCAD.Tests
             Assert.True(tables[1].Cells[0, 1].IsMerged);
             Assert.Equal(new Point3d(9000, 0, 0), tables[1].Position);
             Assert.Equal(tables[1].Position.X + tables[1].Width + 1000, tables[2].Position.X);
+            // Padding around the material header in the file still drops that column's label.
+            tables = this.Draw("5", true, "kkkk", "2", "3", "管段数据表", "管段", " 管材 ", "管径", "1", "钢管", "80");
+            Assert.Equal(new[] { "管段", "管径" }, Row(tables[1], 1));
         }
 
         [Fact]
@@ -167,7 +171,7 @@ namespace ReportCAD.Tests
         }
 
         [Fact]
-        public void TwentySevenMaterialsDrawNothing()
+        public void TwentySevenMaterialsDrawNothingShowTheErrorAndKeepTheDialog()
         {
             List<string> results = new List<string> { "kkkk", "1", "1", "水泵", "XBD", "kkkk", "28", "2", "管段数据表", "管材", "管径" };
             for (int i = 1; i <= 27; i++)
@@ -175,6 +179,8 @@ namespace ReportCAD.Tests
                 results.AddRange(new[] { "管" + i, "100" });
             }
             Assert.Empty(this.Draw("5", true, results.ToArray()));
+            Assert.Equal(new IndexOutOfRangeException().Message, this.message);
+            Assert.True(this.formOpen);
         }
 
         [Fact]
