@@ -534,12 +534,12 @@ namespace ReportCAD
                                             // throws, and the outer catch ends the draw before the
                                             // transaction is committed.
                                             string[] arr = new string[26] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z" };
-                                            Dictionary<string, string> citydict = new Dictionary<string, string>();
+                                            Dictionary<string, string> typeCodeDict = new Dictionary<string, string>();
                                             for (int i = 0; i < OneTypeArr.Count; i++)
                                             {
                                                 // OneTypeArr is already distinct, so Add never meets
                                                 // a duplicate key.
-                                                citydict.Add(OneTypeArr[i], arr[i]);
+                                                typeCodeDict.Add(OneTypeArr[i], arr[i]);
                                             }
                                             //数量计算 start
                                             Table table;
@@ -560,11 +560,11 @@ namespace ReportCAD
                                                 table.LayerId = BaseClass.layerId;
                                                 table.Position = p1;
                                                 // Title row, header row, then one row per material.
-                                                table.SetSize(citydict.Count + 2, 2);
+                                                table.SetSize(typeCodeDict.Count + 2, 2);
                                                 table.SetRowHeight(500);
                                                 table.SetColumnWidth(4000);
                                                 #region 表格字体及格式
-                                                for (int i = 0; i < citydict.Count + 2; i++)
+                                                for (int i = 0; i < typeCodeDict.Count + 2; i++)
                                                 {
                                                     for (int j = 0; j < 2; j++)
                                                     {
@@ -599,7 +599,7 @@ namespace ReportCAD
 
                                                 count++;//新行 
                                                 #region 管材种类
-                                                foreach (KeyValuePair<string, string> de in citydict)
+                                                foreach (KeyValuePair<string, string> de in typeCodeDict)
                                                 {
                                                     string str = de.Key;
                                                     table.SetTextString(count, 0, str);
@@ -682,7 +682,7 @@ namespace ReportCAD
                                                         // Every non-empty material cell in dt was collected
                                                         // into OneTypeArr, so this lookup always finds its
                                                         // letter.
-                                                        text = citydict[text];
+                                                        text = typeCodeDict[text];
                                                     }
                                                     table.SetTextString(count, j, text);
                                                 }
