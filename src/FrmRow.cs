@@ -185,7 +185,6 @@ namespace ReportCAD
                 int rowTextCount = 0;
 
                 int WTotalCount = 0;
-                int currWidth = 15;
 
                 Point3d p = new Point3d();
                 Point3d p1 = new Point3d();
@@ -225,11 +224,6 @@ namespace ReportCAD
                             if (pipeline != "kkkk")
                             {
                                 pipeline = readFile.ReadLine();
-                            }
-                            if (currWidth != 95)
-                            {
-                                string percentage = currWidth + "%";
-                                currWidth++;
                             }
                             if (pipeline == "kkkk")//head
                             {
@@ -279,8 +273,7 @@ namespace ReportCAD
                                                     // not parse stays as read. The marker check comes
                                                     // after this, and "kkkk" does not parse, so it still
                                                     // matches.
-                                                    double d_d = double.Parse(text);
-                                                    text = d_d.ToString();
+                                                    text = double.Parse(text).ToString();
                                                 }
                                                 catch
                                                 {
@@ -601,11 +594,8 @@ namespace ReportCAD
                                                 #region 管材种类
                                                 foreach (KeyValuePair<string, string> de in typeCodeDict)
                                                 {
-                                                    string str = de.Key;
-                                                    table.SetTextString(count, 0, str);
-
-                                                    str = de.Value;
-                                                    table.SetTextString(count, 1, str);
+                                                    table.SetTextString(count, 0, de.Key);
+                                                    table.SetTextString(count, 1, de.Value);
                                                     count++;
                                                 }
                                                 #endregion
@@ -902,7 +892,7 @@ namespace ReportCAD
             // This takes the directory of this assembly's first module, cut at the last backslash
             // or slash, so wjm.dat is looked up beside the add-in file on Windows and under Mono.
             System.Reflection.Module module1 = System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0];
-            string pathName1 = module1.FullyQualifiedName.ToString();
+            string pathName1 = module1.FullyQualifiedName;
             pathName1 = pathName1.Substring(0, pathName1.LastIndexOfAny(new char[] { '\\', '/' }));
             return pathName1;
         }
